@@ -428,8 +428,10 @@ namespace GameSMClient
 
 		void Form1_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Closing this form ends the whole application.
-			Application.Exit();
+			// Closing this form ends the whole application. Application.Exit closes this form
+			// again with ApplicationExitCall, which must not call it once more.
+			if (e.CloseReason != CloseReason.ApplicationExitCall)
+				Application.Exit();
 		}
 
 
