@@ -78,8 +78,10 @@ public class LauncherTests
 			Assert.Equal("Form3", form3.Name);
 			Assert.Equal(form3.Location, form1.Location);
 			Assert.False(Get<NotifyIcon>(form1, "notifyIcon1").Visible);
-			Assert.Equal(Pixel(Resources.最小化1), Pixel(Get<PictureBox>(form1, "prczuixiaohua").BackgroundImage));
-			Assert.Equal(Pixel(Resources.关闭1), Pixel(form1.prcguanbi.BackgroundImage));
+			var normal = new[] { Tuple.Create("prcgw", Resources.官网1), Tuple.Create("prccz", Resources.充值1), Tuple.Create("prckf", Resources.客服1),
+				Tuple.Create("prclt", Resources.论坛1), Tuple.Create("prczuixiaohua", Resources.最小化1), Tuple.Create("prcguanbi", Resources.关闭1) };
+			foreach (var button in normal)
+				Assert.Equal(Pixel(button.Item2), Pixel(Get<PictureBox>(form1, button.Item1).BackgroundImage));
 		});
 		using (var key = Registry.CurrentUser.OpenSubKey(ieKey))
 			Assert.Equal(11001, key.GetValue(System.IO.Path.GetFileName(Application.ExecutablePath)));
