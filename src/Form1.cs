@@ -231,15 +231,14 @@ namespace GameSMClient
 				// 对于先用alpha通道格式的图像需要把cAlpha (SourceConstantAlpha) 设为 255。
 				// cAlpha 的算法 SourceConstantAlpha / 255。 此中，
 				// SourceConstantAlpha 是从左到右的整数为0-255。
-				blendFunc.BlendOp = 0;
-				// 255 leaves per-pixel alpha as the only transparency source. AlphaFormat 1 is
-				// AC_SRC_ALPHA, and the final argument 2 is ULW_ALPHA.
+				blendFunc.BlendOp = Win32.AC_SRC_OVER;
+				// 255 leaves per-pixel alpha as the only transparency source.
 				blendFunc.SourceConstantAlpha = 255;
-				blendFunc.AlphaFormat = 1;
+				blendFunc.AlphaFormat = Win32.AC_SRC_ALPHA;
 				blendFunc.BlendFlags = 0;
 				// 从2个DC中获取位图信息
 				// Update 分层窗口
-				Win32.UpdateLayeredWindow(Handle, screenDC, ref topLoc, ref bitMapSize, memDc, ref srcLoc, 0, ref blendFunc, 2);
+				Win32.UpdateLayeredWindow(Handle, screenDC, ref topLoc, ref bitMapSize, memDc, ref srcLoc, 0, ref blendFunc, Win32.ULW_ALPHA);
 			}
 			finally
 			{
