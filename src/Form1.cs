@@ -260,20 +260,18 @@ namespace GameSMClient
 		{
 			// Forms are found by their Name. Both forms become topmost, and the next click handler
 			// that clears TopMost undoes this.
-			foreach (var f in Application.OpenForms)
+			foreach (Form f in Application.OpenForms)
 			{
 				//非主窗体置顶
-				if (((Form)f).Name == "Form3")
+				if (f.Name == "Form3")
 				{
-					Form3 form3 = (Form3)f;
-					form3.WindowState = FormWindowState.Normal;
-					form3.TopMost = true;
+					f.WindowState = FormWindowState.Normal;
+					f.TopMost = true;
 				}
-				if (((Form)f).Name == "Form1")
+				if (f.Name == "Form1")
 				{
-					Form1 thisform = (Form1)f;
-					thisform.WindowState = System.Windows.Forms.FormWindowState.Normal;
-					thisform.TopMost = true;     //主窗体置顶
+					f.WindowState = System.Windows.Forms.FormWindowState.Normal;
+					f.TopMost = true;     //主窗体置顶
 				}
 
 			}
@@ -286,20 +284,18 @@ namespace GameSMClient
 		
 		void MenuItem还原_Click(object sender, EventArgs e)
 		{
-			foreach (var f in Application.OpenForms)
+			foreach (Form f in Application.OpenForms)
 			{
 				//非主窗体置顶
-				if (((Form)f).Name == "Form3")
+				if (f.Name == "Form3")
 				{
-					Form3 form3 = (Form3)f;
-					form3.WindowState = FormWindowState.Normal;
-					form3.TopMost = true;
+					f.WindowState = FormWindowState.Normal;
+					f.TopMost = true;
 				}
-				if (((Form)f).Name == "Form1")
+				if (f.Name == "Form1")
 				{
-					Form1 thisform = (Form1)f;
-					thisform.WindowState = System.Windows.Forms.FormWindowState.Normal;
-					thisform.TopMost = true;     //主窗体置顶
+					f.WindowState = System.Windows.Forms.FormWindowState.Normal;
+					f.TopMost = true;     //主窗体置顶
 				}
 
 			}
@@ -418,8 +414,7 @@ namespace GameSMClient
 		void Form1_Load(object sender, EventArgs e)
 		{
 			// Requires Owner to be a Form3. The window opens at the owner's position.
-			Form t = (Form3)this.Owner;
-			this.Location = t.Location;
+			this.Location = ((Form3)this.Owner).Location;
 
 			this.Focus();
 			this.Select();
