@@ -321,7 +321,7 @@ namespace GameSMClient
 
 
 		#endregion
-		#region tingti
+		#region 图片按钮
 		void Prcgw_Click(object sender, EventArgs e)
 		{
 			System.Diagnostics.Process.Start("http://www.game-site.example/");
@@ -432,7 +432,7 @@ namespace GameSMClient
 
 		#endregion
 
-		#region wind32模型
+		#region Win32模型
 		private class Win32
 		{
 			[DllImport("gdi32.dll", ExactSpelling = true, SetLastError = true)]
